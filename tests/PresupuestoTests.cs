@@ -21,7 +21,7 @@ public class PresupuestoTests
     }
 
     [Fact]
-    public void ValidateNewVersionArrancaSinVersionNueva()
+    public async Task ValidateNewVersionArrancaSinVersionNueva()
     {
         using (HttpListener servidor = new HttpListener())
         {
@@ -36,8 +36,8 @@ public class PresupuestoTests
                 return contexto.Request.Url.AbsolutePath;
             });
             Assert.True(FormInicio.ValidateNewVersion());
-            Assert.True(atendido.Wait(5000));
-            Assert.Equal("/SeguimientoPresupuesto/update.xml", atendido.Result);
+            Assert.Same(atendido, await Task.WhenAny(atendido, Task.Delay(5000)));
+            Assert.Equal("/SeguimientoPresupuesto/update.xml", await atendido);
         }
     }
 
