@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Alpha.Seguimiento.Presupuesto.Apps.Class;
-using Alpha.Generica.Dao;
 
 namespace Alpha.Seguimiento.Presupuesto.Apps
 {
@@ -52,7 +51,7 @@ namespace Alpha.Seguimiento.Presupuesto.Apps
                           
                              if (args.Length == 1)
                              {
-                                 Application.Run(new frmSeguimientoListPresupuesto(args[0].ToString()));
+                                 Application.Run(new frmSeguimientoListPresupuesto(args[0]));
                              }
                         }
                         else
