@@ -60,7 +60,7 @@ namespace Alpha.Seguimiento.Presupuesto.Apps.Class
                 }
 
                 FileXmlUpdate file = update.parseXml();
-                string version = Assembly.GetExecutingAssembly().GetName().Version.ToString(); ;
+                string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 
                 // A missing or unparsable manifest is treated as no update available and startup
                 // continues.
